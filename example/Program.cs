@@ -49,6 +49,7 @@ public static class Program
 
 	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
+	/// <summary>The active objects as a tree, each with its offset from its parent, text, fill, slider and animator values; then the PlayerPrefs.</summary>
 	static void Show()
 	{
 		foreach (var g in Engine.Live.Where(g => !g.transform.parent)) Show(g.transform, "");
@@ -59,7 +60,7 @@ public static class Program
 	{
 		GameObject g = t.gameObject;
 		if (!g.activeSelf) return;
-		string line = indent + g.name + (t.position == Vector3.zero ? "" : " at " + t.position);
+		string line = indent + g.name + (t.localPosition == Vector3.zero ? "" : " at " + t.localPosition);
 		if (g.GetComponent<Text>() is Text text) line += " \"" + text.text + "\"";
 		if (g.GetComponent<Image>() is Image image) line += " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
 		if (g.GetComponent<Slider>() is Slider slider) line += " value " + slider.value.ToString(CultureInfo.InvariantCulture);

@@ -115,13 +115,13 @@ public static class Scenes
 		bomb.AddComponent<Rigidbody>();
 		var bomber = Obj("Bomber", null, true, new Vector3(-60, 15, 10));
 		Set(bomber.AddComponent<AircraftController>(), "type", AircraftType.Plane, "bombPrefab", bomb,
-			"bombDropPoint", Obj("BombDropPoint", bomber, true, new Vector3(-60, 14, 10)).transform,
+			"bombDropPoint", Obj("BombDropPoint", bomber, true, Vector3.down).transform,
 			"wing", new[] { New(typeof(AircraftController.Wings), "wingTransform", Obj("Propeller", bomber).transform, "rotation", new Vector3(0, 0, 720)) },
 			"metaData", New(typeof(CurrentAirCraft), "weapon", AircraftWeapons.BOMBER, "Speed", 20f,
 				"startAirbase", Point("BomberStart", -60, 15, 10), "endAirbase", Point("BomberEnd", 60, 15, 10), "attackTransform", Point("BomberTarget", 0, 0, 10)));
 
 		var heli = Obj("Helicopter", null, true, new Vector3(-40, 8, 30));
-		var rope = Obj("Rope", heli, true, new Vector3(-40, 7, 30));
+		var rope = Obj("Rope", heli, true, Vector3.down);
 		rope.transform.localScale = new Vector3(1, 0, 1);
 		Set(heli.AddComponent<AircraftController>(), "type", AircraftType.Helicopter, "commandoRope", rope.transform, "hitMask", (LayerMask)(1 << GroundLayer), "waitTime", 1f,
 			"wing", new[] { New(typeof(AircraftController.Wings), "wingTransform", Obj("Rotor", heli).transform, "rotation", new Vector3(0, 720, 0)) },
@@ -172,7 +172,7 @@ public static class Scenes
 	/// <summary>A hand's collider reaches about a punch ahead and is off until the animation event.</summary>
 	static BoxCollider Hand(string name, GameObject enemy)
 	{
-		var hand = Obj(name, enemy, true, enemy.transform.position + new Vector3(0, 1, 0));
+		var hand = Obj(name, enemy, true, Vector3.up);
 		Set(hand.AddComponent<DamageManger>(), "dmgAmount", 10f);
 		return Set(hand.AddComponent<BoxCollider>(), "size", new Vector3(3, 3, 3), "enabled", false);
 	}
@@ -190,8 +190,8 @@ public static class Scenes
 	static GameObject Obj(string name, GameObject parent = null, bool active = true, Vector3 at = default)
 	{
 		var g = new GameObject(name);
-		g.transform.SetParent(parent ? parent.transform : null);
-		g.transform.position = at;
+		g.transform.SetParent(parent ? parent.transform : null, false);
+		g.transform.localPosition = at;
 		g.SetActive(active);
 		return g;
 	}
