@@ -49,7 +49,7 @@ public static class Program
 
 	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-	/// <summary>The active objects as a tree, each with its offset from its parent, text, fill, slider and animator values; then the PlayerPrefs.</summary>
+	/// <summary>The active objects as a tree, each with its offset from its parent, text, fill, slider, health and animator values; then the PlayerPrefs.</summary>
 	static void Show()
 	{
 		foreach (var g in Engine.Live.Where(g => !g.transform.parent)) Show(g.transform, "");
@@ -64,6 +64,7 @@ public static class Program
 		if (g.GetComponent<Text>() is Text text) line += " \"" + text.text + "\"";
 		if (g.GetComponent<Image>() is Image image) line += " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
 		if (g.GetComponent<Slider>() is Slider slider) line += " value " + slider.value.ToString(CultureInfo.InvariantCulture);
+		if (g.GetComponent<FPSWeapons.PlayerController>() is FPSWeapons.PlayerController player) line += " health " + player.getHealth();
 		if (g.GetComponent<Animator>() is Animator anim && anim.ToString() != "") line += " [" + anim + "]";
 		Console.WriteLine(line);
 		foreach (Transform child in t) Show(child, indent + "  ");

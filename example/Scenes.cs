@@ -173,7 +173,7 @@ public static class Scenes
 	static BoxCollider Hand(string name, GameObject enemy)
 	{
 		var hand = Obj(name, enemy, true, Vector3.up);
-		Set(hand.AddComponent<DamageManger>(), "dmgAmount", 10f);
+		Set(hand.AddComponent<DamageManger>(), "dmgAmount", 25f);
 		return Set(hand.AddComponent<BoxCollider>(), "size", new Vector3(3, 3, 3), "enabled", false);
 	}
 

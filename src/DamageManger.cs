@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class DamageManger : MonoBehaviour {
-	float dmgAmount;
+	public float dmgAmount;
 	// Use this for initialization
 	void Start () {
 		
@@ -12,12 +12,13 @@ public class DamageManger : MonoBehaviour {
 		
 	}
     /// <summary>
-    /// Only the player tag is tested here, and this handler does nothing on contact.
+    /// A contact with the player hurts it by dmgAmount.
     /// </summary>
     private void OnCollisionEnter(Collision col)
     {
         if (col.gameObject.tag.Equals("Player"))
         {
+            FPSWeapons.GameController.Instance.playerController.SetHealth(-dmgAmount);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace FPSWeapons
 		[Range (0,20)]
 		public float hitDistance = 5.0f;
 		
-		GameObject bombPrefab;
+		public GameObject bombPrefab;
 		float currentWaitTime ;
 		int currentSoldier ;
 		bool isDone ;
