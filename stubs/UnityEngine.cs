@@ -65,9 +65,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name) => Engine.Live.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		public static GameObject FindGameObjectWithTag(string tag) => Engine.Live.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-
-		/// <summary>Calls that public method on the object's scripts, the argument converted to its parameter's type.</summary>
-		public void SendMessage(string methodName, object value) => Engine.Send(this, methodName, value);
 	}
 
 	public class Component : Object
