@@ -195,7 +195,7 @@ namespace UnityEngine
 	{
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		static Collider[] Colliders() => Engine.Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled).ToArray();
+		static Collider[] Colliders() => Engine.Active.OfType<Collider>().Where(c => c.enabled).ToArray();
 
 		/// <summary>The nearest enabled collider on a layer of the mask whose bounds the ray meets within maxDistance.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
@@ -230,7 +230,7 @@ namespace UnityEngine
 		/// <summary>Moves bodies and agents, then tells each pair of colliders whose bounds begin to overlap.</summary>
 		internal static void Step(float dt)
 		{
-			foreach (var c in Engine.Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToArray())
+			foreach (var c in Engine.Active.ToArray())
 				if (!(c is Behaviour b) || b.enabled) c.Step(dt);
 
 			var now = new HashSet<(Collider, Collider)>();

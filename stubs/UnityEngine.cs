@@ -30,7 +30,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Instantiate(original, position, rotation);
 		public static void Destroy(Object obj, float t = 0) => Engine.Destroy(obj, t);
 		public static void DontDestroyOnLoad(Object obj) => ((obj as Component)?.gameObject ?? (GameObject)obj).transform.Root().gameObject.kept = true;
-		public static T FindObjectOfType<T>() where T : Object => Engine.Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+		public static T FindObjectOfType<T>() where T : Object => Engine.Active.OfType<T>().FirstOrDefault();
 	}
 
 	public class GameObject : Object
