@@ -149,9 +149,8 @@ public class MainMenuController : MonoBehaviour
 
         SoundController.Instance.PlaySound(SoundController.SoundType.Click);
 
-        // The string form only stops coroutines started by name, and this one is started from an
-        // IEnumerator, so a second click within the second queues another switch.
-        StopCoroutine("ScreenChange");
+        // A second click within the second cancels the pending switch.
+        StopAllCoroutines();
         StartCoroutine(ScreenChange(index));
     }
 
@@ -334,8 +333,9 @@ public class MainMenuController : MonoBehaviour
     public void OnWatchVideoClick()
     {
         SoundController.Instance.PlaySound(SoundController.SoundType.Click);
-        // The handler removes itself after one result, so each click adds one subscription;
-        // clicking again before a result would pay out twice.
+        // The handler removes itself after one result; a click before that result keeps a single
+        // subscription, so one result pays once.
+        AdsManager.Instance.OnRewardedVideoCallBack -= AdsManager_Instance_OnRewardedVideoCallBack;
         AdsManager.Instance.OnRewardedVideoCallBack += AdsManager_Instance_OnRewardedVideoCallBack;
         AdsManager.Instance.ShowUnityAds_RewardedVideo(RewardType.Gold, 5);
     }

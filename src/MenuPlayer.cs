@@ -53,9 +53,8 @@ public class MenuPlayer : MonoBehaviour
     {
         currentWeapon = type;
 
-        // A new IEnumerator is not the running instance, so this Stop has no effect; fast repeated
-        // calls overlap and the last one to finish decides what is shown.
-        StopCoroutine(ActiveGun());
+        // A running equip is stopped, so only the latest call shows its weapon after equipTime.
+        StopAllCoroutines();
         StartCoroutine(ActiveGun());
     }
 
@@ -110,8 +109,8 @@ public class MenuPlayer : MonoBehaviour
         print("Index next:" + index);
         if (index >= weapons.Count)
         {
-            // Clamps at the last entry instead of wrapping.
-            index = weapons.Count - 1 ;
+            // Going past the last entry wraps to the first.
+            index = 0 ;
         }
 
         if (weapons[index].StoreObject) {

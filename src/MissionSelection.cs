@@ -117,7 +117,7 @@ public class MissionSelection : MonoBehaviour
 
 	void PlayPopUpAnimation()
 	{
-		StopCoroutine (_PlayPopUpAnimation ());
+		StopAllCoroutines ();
 
 		StartCoroutine (_PlayPopUpAnimation());
 	}
@@ -133,8 +133,8 @@ public class MissionSelection : MonoBehaviour
 		yield return null;
 
 
-		// Each frame starts a new coroutine instead of looping; the named Stop does not affect
-		// these, so overlapping openings share lerpTime.
+		// Each frame starts a new coroutine instead of looping; a new opening stops the running
+		// one in PlayPopUpAnimation.
 		if (!missionPopUp.PopUp.transform.position.Equals (missionPopUp.endPosition))
 		{
 			StopCoroutine ("_PlayPopUpAnimation");

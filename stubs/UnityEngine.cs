@@ -118,6 +118,8 @@ namespace UnityEngine
 
 		/// <summary>Stops the coroutines started by that method name; the scripts start theirs from an IEnumerator only, so none is.</summary>
 		public void StopCoroutine(string methodName) { }
+
+		public void StopAllCoroutines() => Engine.coroutines.ForEach(c => { if (c.owner == this) c.done = true; });
 	}
 
 	public class Coroutine

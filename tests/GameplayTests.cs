@@ -102,6 +102,10 @@ public class GameplayTests : Session
 		Run("click UIController LoadLevel 1", "wait 0.1");
 		Assert.True(Shown("RifleItem"));
 		Assert.False(Shown("SniperItem"));
+		Transform hud = new GameObject("Hud").transform;
+		hud.position = new Vector3(3.3f, 3.3f, 0);
+		Obj("Inventory").transform.SetParent(hud);
+		Obj("InventoryStart").transform.position = new Vector3(0.3f, 0.3f, 0);
 		Run("click Player SetHealth -30", "click HealthPickUp Picked", "click HealthItem AddPlayerHealth");
 		Assert.Equal(100, Player.getHealth());
 		Assert.Equal("Health :+20", Text("HealthText"));
@@ -113,6 +117,10 @@ public class GameplayTests : Session
 		Run("click RifleItem ChangeWeapon");
 		Assert.True(Shown("RifleWeapon"));
 		Assert.False(Shown("PistolWeapon"));
+		Run("click WeaponPickUp ShowPickUp Shotgun", "click WeaponPickUp Picked", "click WeaponPickUp Picked", "click ShotgunItem ChangeWeapon");
+		Assert.True(Shown("ShotgunItem"));
+		Run("click ShotgunItem ChangeWeapon");
+		Assert.False(Shown("ShotgunItem"));
 	}
 
 	[Fact]

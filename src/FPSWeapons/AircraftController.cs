@@ -154,7 +154,7 @@ namespace FPSWeapons
 				break;
 				
 				case HeliState.Attack :
-				GameObject bombObj = GameObject.Instantiate(bombPrefab, bombDropPoint.position, bombDropPoint.localRotation);
+				GameObject bombObj = GameObject.Instantiate(bombPrefab, bombDropPoint.position, bombDropPoint.rotation);
 				Rigidbody bombRigidBody = bombObj.GetComponent<Rigidbody>();
 				
 				

@@ -56,10 +56,10 @@ public class InventoryItem : MonoBehaviour
 		GameController.Instance.uiController.SwitchWeapon(itemDetail.type.GetHashCode());
 		if (!IsPurchased())
 		{
-			// The decrement is made on a local copy, so the stored amount itself never changes
-			// here.
+			// Each use takes one from the stored amount; the item hides when none is left.
 			int i = (int)itemDetail.ammount;
 			i-- ;
+			itemDetail.ammount = i ;
 			if (i <=0)
 			{
 				gameObject.SetActive (false);
@@ -226,9 +226,9 @@ public class InventorySystem : MonoBehaviour
 		ivAnimation.Obj.transform.position = Vector3.Lerp (startPos, endPos , lerpTime);
 		ivAnimation.Obj.transform.localScale = Vector3.Lerp (startScale, endScale , lerpTime);
 		yield return null;
-		// The loop ends once Lerp clamps onto endPos, after about 1/Speed seconds, and then sets
-		// the final active state.
-		if (!ivAnimation.Obj.transform.position.Equals (endPos))
+		// The loop ends once lerpTime reaches 1 and Lerp clamps onto endPos, after about 1/Speed
+		// seconds, and then sets the final active state.
+		if (lerpTime < 1)
 		{
 			StopCoroutine (AnimationLoop());
 			StartCoroutine (AnimationLoop());
