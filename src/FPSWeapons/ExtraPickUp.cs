@@ -23,8 +23,8 @@ public class ExtraPickUp : MonoBehaviour
 	public List <PickUp> pickups ;
 	public GameObject particle ;
 	float tempTime ;
-	BoxCollider collier;
-	CapsuleCollider collider2 ;
+	BoxCollider boxCollider;
+	CapsuleCollider capsuleCollider ;
 	
 	
 	/// <summary>
@@ -106,12 +106,12 @@ public class ExtraPickUp : MonoBehaviour
 		// It is detached from the pool parent while in use, and the colliders are turned back on
 		// for the next pickup.
 		transform.parent = null;
-		if (!collier)
-		collier = gameObject.GetComponent <BoxCollider >();
-		if (!collider2)
-		collider2 = gameObject.GetComponent <CapsuleCollider>();
-		collier.enabled  = true;
-		collider2.enabled = true;
+		if (!boxCollider)
+		boxCollider = gameObject.GetComponent <BoxCollider >();
+		if (!capsuleCollider)
+		capsuleCollider = gameObject.GetComponent <CapsuleCollider>();
+		boxCollider.enabled  = true;
+		capsuleCollider.enabled = true;
 		transform.localScale = Vector3.one;
 	}
 }
