@@ -47,7 +47,6 @@ public class InventoryItem : MonoBehaviour
 	}
 	public void Purchased ()
 	{
-		int i = PlayerPrefs.GetInt (itemDetail.type.ToString (),1);
 		itemDetail.isPurchased = true;
 	}
 	
