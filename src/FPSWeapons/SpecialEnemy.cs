@@ -14,9 +14,9 @@ namespace FPSWeapons
 			[HideInInspector]
 			public Animator anim;
 			public LayerMask hitMask;
-			[RangeAttribute(1,20)]
+			[Range(1,20)]
 			public float fallingSpeed = 3.0f;
-			[RangeAttribute(1,10)]
+			[Range(1,10)]
 			public int animatorLayerIndex = 4;
 			
 			[Header ("Extra Components ")]
