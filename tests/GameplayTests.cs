@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using MissionType = FPSWeapons.MissionHandler.MissionType;
 
-/// <summary>Jobs 15 to 24, the gameplay (scene 1) reached from the menu, then the rules they rest on.</summary>
+/// <summary>The gameplay (scene 1) reached from the menu, then the rules it rests on.</summary>
 public class GameplayTests : Session
 {
 	public GameplayTests() => Run("click MainMenu OnLoadLevel", "wait 0.1");

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 1 to 14, the main menu (scene 0), then the rules they rest on.</summary>
+/// <summary>The main menu (scene 0), then the rules it rests on.</summary>
 public class MenuTests : Session
 {
 	[Fact]
